@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 
 
 namespace Common
@@ -27,5 +30,23 @@ namespace Common
 		Security = 1,
 		System = 2,
 		Back = 3,
+	}
+
+	/// <summary>
+	/// Appends one line (time, type, message) to the log beside the program, named after it.
+	/// Never throws: its callers call it from their catch blocks.
+	/// </summary>
+	internal class EXELog
+	{
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		static internal void LogAppend(LogTypes Type , string Message)
+		{
+			try
+			{
+				File.AppendAllText(Path.ChangeExtension(Application.ExecutablePath , ".log") ,
+					DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + Type.ToString() + "\t" + Message + Environment.NewLine);
+			}
+			catch{}
+		}
 	}
 }

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System.Reflection;
 using Microsoft.Win32;
 
-using NORRORIOCommon;
-
 namespace Common
 {	
 	// Summary description for Registration.
