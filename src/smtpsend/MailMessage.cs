@@ -66,7 +66,6 @@ namespace smtpsend
 			this.lblStatus.SetBounds(10 , 460 , 390 , 40);
 			this.Controls.Add(this.lblStatus);
 			//
-			this.AcceptButton = this.btnSend;
 			this.ClientSize = new System.Drawing.Size(490 , 505);
 			this.FormBorderStyle = FormBorderStyle.FixedSingle;
 			this.MaximizeBox = false;
