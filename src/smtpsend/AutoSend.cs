@@ -114,10 +114,10 @@ namespace smtpsend
 		{
 			string ReturnValue = "";
 			System.IO.StreamReader myReader = System.IO.File.OpenText(FileName);
-			// Line breaks are dropped, so lines of the file are joined end to end.
+			// Every line keeps a line break at its end.
 			while(myReader.Peek() != -1)
 			{
-				ReturnValue += myReader.ReadLine();
+				ReturnValue += myReader.ReadLine() + Environment.NewLine;
 			}
 			myReader.Close();
 			return ReturnValue;

@@ -22,7 +22,7 @@ namespace smtpsend.Tests
 				Assert.Contains("To: a@x.test, b@y.test" , mail);
 				Assert.Contains("Subject: Report" , mail);
 				Assert.Contains("text/html" , mail);
-				Assert.Contains("<b>Monthly</b><br>figures" , mail);
+				Assert.Contains("<b>Monthly</b><br>\nfigures" , mail);
 				Assert.Contains("filename=figures.csv" , mail);
 			}
 		}
