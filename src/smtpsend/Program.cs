@@ -18,19 +18,19 @@ namespace smtpsend
 			// Any argument selects a command-line mode; none opens the mail window.
 			if(args.Length > 0)
 			{
-				if(args[0].ToString().ToUpper() == "/?")
+				if(args[0].ToUpper() == "/?")
 				{
 					Application.Run(new Common.Forms.About(FormStartPosition.CenterScreen));
 					return;
 				}
 
-				if(args[0].ToString().ToUpper() == "/R")
+				if(args[0].ToUpper() == "/R")
 				{
 					Application.Run(new Common.Forms.Register(FormStartPosition.CenterScreen));
 					return;
 				}
 
-				if(args[0].ToString().ToUpper() == "/H")
+				if(args[0].ToUpper() == "/H")
 				{
 					try
 					{
